@@ -89,7 +89,12 @@ namespace UnityEngine
 
         internal static void LoadAtEndOfFrame(int buildIndex) { pendingScene = buildIndex; }
 
-        internal static void LoadAtEndOfFrame(string name) { pendingScene = scenes.First(s => s.Value.name == name).Key; }
+        internal static void LoadAtEndOfFrame(string name) { pendingScene = Index(name); }
+
+        static int Index(string name) => int.TryParse(name, out int index) ? index : scenes.First(s => s.Value.name == name).Key;
+
+        // Loads the scene by its build index or its name.
+        public static void Load(string scene) { Load(Index(scene)); }
 
         // Builds the scene registered under this index anew; the objects of the scene before are gone.
         public static void Load(int buildIndex)
