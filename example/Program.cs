@@ -80,7 +80,7 @@ public static class Program
             }
         }
         GameObject[] dots = GameObject.FindGameObjectsWithTag("Dot");
-        if (dots.Length > 0) parts.Add("dots " + dots.Length + (dots.Length <= 12 ? " at " + string.Join(" ", dots.Select(d => d.transform.position)) : ""));
+        if (dots.Length > 0) parts.Add("dots " + dots.Length + (dots.Length <= 64 ? " at " + string.Join(" ", dots.Select(d => d.transform.position)) : ""));
         return string.Join(" | ", parts);
     }
 }

@@ -86,7 +86,7 @@ public class MainFirstGameMode : MonoBehaviour
         GameObject[] leftDotsInScene = GameObject.FindGameObjectsWithTag("Dot");
         for (int k = 0; k < leftDotsInScene.Length; k++)
         {
-            spawnList.Remove(leftDotsInScene[k]);
+            spawnList.RemoveAll(spawn => spawn.transform.position == leftDotsInScene[k].transform.position);
         }
         for (int i = 0; i < numberOfDotToSpwan; i++)
         {

@@ -122,8 +122,6 @@ namespace UnityEngine
 
         public static void Swipe(Vector2 delta) { pendingTouches = new[] { new Touch { phase = TouchPhase.Moved, deltaPosition = delta } }; }
 
-        public static void Press(params string[] buttons) { Input.buttons = new HashSet<string>(buttons); }
-
         // One frame: Start where due, one fixed step with its triggers while time runs, Update, then
         // destroys and scene loads take effect.
         public static void Step(int frames = 1)

@@ -23,11 +23,11 @@ namespace UnityEngine
     public static class Input
     {
         internal static Touch[] touches = new Touch[0];
-        internal static HashSet<string> buttons = new HashSet<string>();
         public static bool anyKeyDown { get; internal set; }
         public static int touchCount => touches.Length;
         public static Touch GetTouch(int index) => touches[index];
-        public static bool GetButton(string name) => buttons.Contains(name);
+        // a phone has no keyboard
+        public static bool GetButton(string name) => false;
     }
 
     public static class Screen
