@@ -8,6 +8,7 @@ public static class Scenes
     {
         Host.Register(0, "pacmanMenu", Menu);
         Host.Register(1, "snake", Snake);
+        Host.Register(2, "classic", Classic);
     }
 
     static GameObject Make(string name, string tag = "Untagged", string layer = "Default", float x = 0, float y = 0, float size = 0)
@@ -139,7 +140,60 @@ public static class Scenes
         camera.AddComponent<CameraResizer>().cameraWidth = 8f;
     }
 
-    static void Ghost<T>(string name, Vector3 position, GhostController.State state) where T : GhostController, new()
+    // The classic game: MainScript makes the maze with MazeGenerator, then the characters from its prefabs.
+    static void Classic()
+    {
+        Transform outside = Make("GhostHouseOutside", "GhostHouseOutside", "GhostHouse", 13.5f, -13.5f, 0.5f).transform;
+        Transform inside = Make("GhostHouseInside", "GhostHouseInside", "GhostPath", 13.5f, -15.5f, 0.5f).transform;
+        outside.gameObject.AddComponent<GhostHouseOutside>().ghostHouseInside = inside;
+        inside.gameObject.AddComponent<GhostHouseInside>().ghostHouseOutside = outside;
+
+        GameObject main = Make("Main");
+        MazeGenerator maze = main.AddComponent<MazeGenerator>();
+        maze.wallPrefab = Host.Prefab(Make("Wall", "Wall", "Wall", size: 1));
+        maze.crossingPrefab = Host.Prefab(Make("Crossing", "Crossing", "Crossing", size: 0.5f));
+        maze.dotPrefab = Host.Prefab(Make("Dot", "Dot", "Dot", size: 0.3f));
+        maze.energizerPrefab = Host.Prefab(Make("Energizer", "Energizer", "Dot", size: 0.5f));
+
+        MainScript game = main.AddComponent<MainScript>();
+        game.gameMode = MainScript.GameMode.ProceduralMaze;
+        game.scatterDuration = 3;
+        game.chaseDuration = 6;
+        game.frightenDuration = 4;
+        game.pacmanMovementPerFrame = 0.1f;
+        game.normalGhostMovementPerFrame = 0.04f;
+        game.frightenedGhostMovementPerFrame = 0.025f;
+        game.deadGhostMovementPerFrame = 0.1f;
+        game.pacmanLayerMask = LayerMask.GetMask("Wall", "Crossing");
+        game.ghostLayerMask = LayerMask.GetMask("Wall", "Crossing", "GhostHouse");
+        game.ghostHouse = outside;
+        GameObject pacman = Host.Prefab(Make("Pacman", "Pacman", "Character", 13.5f, -23.5f, 1));
+        pacman.AddComponent<Animator>();
+        pacman.AddComponent<PacmanController>();
+        game.pacmanPrefab = pacman;
+        game.blinkyPrefab = Host.Prefab(Ghost<BlinkyController>("Blinky", outside.position, GhostController.State.Chasing));
+        game.pinkyPrefab = Host.Prefab(Ghost<PinkyController>("Pinky", inside.position, GhostController.State.Chasing));
+        game.inkyPrefab = Host.Prefab(Ghost<InkyController>("Inky", inside.position, GhostController.State.Chasing));
+        game.clydePrefab = Host.Prefab(Ghost<ClydeController>("Clyde", inside.position, GhostController.State.Chasing));
+
+        Transform canvas = Add<Canvas>(Make("Canvas")).transform;
+        game.scoreIndication = Label("Score", "0", canvas);
+        game.levelIndication = Label("Level", "LEVEL 1", canvas);
+        game.leftIndication = Label("Left", "<", canvas, false);
+        game.rightIndication = Label("Right", ">", canvas, false);
+        game.upIndication = Label("Up", "^", canvas, false);
+        game.downIndication = Label("Down", "v", canvas, false);
+        game.startIndication = Label("StartText", "Tap to start", canvas);
+        game.gameoverIndication = Label("GameOver", "GAME OVER", canvas, false);
+        game.life1Indication = Add<Image>(Make("Life1"), canvas);
+        game.life2Indication = Add<Image>(Make("Life2"), canvas);
+        game.blackScreen = Add<Image>(Make("BlackScreen"), canvas);
+        game.blackScreen.enabled = false;
+
+        Make("Camera", "MainCamera", "UI", 14, -15.5f).AddComponent<Camera>().orthographicSize = 16;
+    }
+
+    static GameObject Ghost<T>(string name, Vector3 position, GhostController.State state) where T : GhostController, new()
     {
         GameObject o = Make(name, name, "Character", position.x, position.y, 1);
         o.AddComponent<Animator>();
@@ -150,5 +204,6 @@ public static class Scenes
         ghost.movementPerFrame = ghost.normalSpeed = 0.05f;
         ghost.frightenedSpeed = 0.025f;
         ghost.deadSpeed = 0.1f;
+        return o;
     }
 }

@@ -30,7 +30,8 @@ public class InkyController : GhostController
 
     protected override void Chase()
     {
-        Direction snakeDirection = target.GetComponent<SnakeController>().GetDirection();
+        SnakeController snake = target.GetComponent<SnakeController>();
+        Direction snakeDirection = snake ? snake.GetDirection() : target.GetComponent<PacmanController>().GetDirection();
         float posX, posY;
         if (snakeDirection == Direction.Left)
         {

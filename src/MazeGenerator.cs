@@ -144,7 +144,8 @@ public class MazeGenerator : MonoBehaviour
                 }
                 bool horizontal = IsOpen(c - 1, r) || IsOpen(c + 1, r);
                 bool vertical = IsOpen(c, r - 1) || IsOpen(c, r + 1);
-                if (horizontal && vertical && !keptOpen.Contains((c, r)))
+                bool house = c == inside.c && r >= outside.r && r <= inside.r;
+                if (horizontal && vertical && !house)
                 {
                     Place(crossingPrefab, position);
                 }

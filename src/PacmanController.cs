@@ -325,24 +325,24 @@ public class PacmanController : CharacterController
         }
         else if(col.tag == "Dot" || col.tag == "Energizer")
         {
-            
+            FindObjectOfType<MainScript>().RemoveDot(col.tag);
             Destroy(col.gameObject);
         }
         else if (col.tag == "Blinky")
         {
-            
+            FindObjectOfType<MainScript>().HitGhost(col.tag);
         }
         else if (col.tag == "Pinky")
         {
-            
+            FindObjectOfType<MainScript>().HitGhost(col.tag);
         }
         else if (col.tag == "Inky")
         {
-            
+            FindObjectOfType<MainScript>().HitGhost(col.tag);
         }
         else if (col.tag == "Clyde")
         {
-            
+            FindObjectOfType<MainScript>().HitGhost(col.tag);
         }
     }
 
@@ -388,23 +388,24 @@ public class PacmanController : CharacterController
         }
         else if (col.tag == "Dot" || col.tag == "Energizer")
         {
+            FindObjectOfType<MainScript>().RemoveDot(col.tag);
             Destroy(col.gameObject);
         }
         else if (col.tag == "Blinky")
         {
-
+            FindObjectOfType<MainScript>().HitGhost(col.tag);
         }
         else if (col.tag == "Pinky")
         {
-
+            FindObjectOfType<MainScript>().HitGhost(col.tag);
         }
         else if (col.tag == "Inky")
         {
-
+            FindObjectOfType<MainScript>().HitGhost(col.tag);
         }
         else if (col.tag == "Clyde")
         {
-
+            FindObjectOfType<MainScript>().HitGhost(col.tag);
         }
     }
 

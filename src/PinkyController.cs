@@ -23,7 +23,8 @@ public class PinkyController : GhostController
 
     protected override void Chase()
     {
-        Direction pacmansDirection = target.GetComponent<SnakeController>().GetDirection();
+        SnakeController snake = target.GetComponent<SnakeController>();
+        Direction pacmansDirection = snake ? snake.GetDirection() : target.GetComponent<PacmanController>().GetDirection();
 
         float xDiff;
         float yDiff;

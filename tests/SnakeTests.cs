@@ -79,7 +79,7 @@ public class SnakeTests
     {
         Play.Load(1);
         Play.Tap();
-        while (Text("Score") == "0") Host.Step();
+        for (int i = 0; i < 100 && Text("Score") == "0"; i++) Host.Step();
         Assert.Equal(1, Snake.GetComponent<AudioSource>().timesPlayed);
         Assert.Equal(0.125f, Snake.currentGrowth);
         // the growth is paid out before the tail moves

@@ -64,7 +64,13 @@ namespace UnityEngine
     {
         public float speed = 1;
         public string lastTrigger;
-        public void SetTrigger(string name) { lastTrigger = name; }
+        public readonly Dictionary<string, int> timesTriggered = new Dictionary<string, int>();
+
+        public void SetTrigger(string name)
+        {
+            lastTrigger = name;
+            timesTriggered[name] = timesTriggered.GetValueOrDefault(name) + 1;
+        }
     }
 
     public class AudioSource : Behaviour
