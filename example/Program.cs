@@ -1,8 +1,10 @@
-// The start: loads a scene, then reads a player's commands from standard input, one a line, and after
-// each prints one line of what the player would see.
+// The start: reads the stored values and the leaderboards, loads a scene, then reads a player's
+// commands from standard input, one a line, and after each prints one line of what the player would
+// see. When the input ends, it stores the values and the leaderboards, as the app does when it quits.
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using GooglePlayGames;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -11,6 +13,8 @@ public static class Program
 {
     public static void Main(string[] args)
     {
+        PlayerPrefs.Load("PlayerPrefs.txt");
+        PlayGamesPlatform.Load("Leaderboards.txt");
         Scenes.Register();
         Host.SetScreen(1080, 1920);
         Host.Load(args.Length > 0 ? args[0] : "0");
@@ -30,6 +34,8 @@ public static class Program
             }
             Console.WriteLine(Screenshot());
         }
+        PlayerPrefs.Save();
+        PlayGamesPlatform.Save();
     }
 
     static readonly Dictionary<string, Vector2> Swipes = new Dictionary<string, Vector2>

@@ -1,7 +1,8 @@
 // Play Games stand-in: sign-in succeeds for a local player, and a leaderboard keeps the best score
-// reported to it for each player, for the run.
+// reported to it for each player, and keeps them between starts in a file when the example names one.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using GooglePlayGames.BasicApi;
 using UnityEngine;
@@ -14,7 +15,26 @@ namespace GooglePlayGames
         static readonly Dictionary<string, Dictionary<string, long>> leaderboards = new Dictionary<string, Dictionary<string, long>>();
         readonly LocalUser user = new LocalUser();
 
+        // The server's storage: the example names a file and reads it; the tests name none and keep the scores in memory.
+        static string file;
+
         public static bool DebugLogEnabled { get; set; }
+
+        public static void Load(string path)
+        {
+            file = path;
+            if (!File.Exists(path)) return;
+            foreach (string[] f in File.ReadAllLines(path).Select(line => line.Split('\t')))
+            {
+                if (!leaderboards.TryGetValue(f[0], out var scores)) leaderboards[f[0]] = scores = new Dictionary<string, long>();
+                scores[f[1]] = long.Parse(f[2]);
+            }
+        }
+
+        public static void Save()
+        {
+            if (file != null) File.WriteAllLines(file, leaderboards.SelectMany(board => board.Value.Select(row => board.Key + "\t" + row.Key + "\t" + row.Value)));
+        }
 
         public static PlayGamesPlatform Instance { get; private set; }
 

@@ -123,7 +123,7 @@ namespace UnityEngine
         public static void Swipe(Vector2 delta) { pendingTouches = new[] { new Touch { phase = TouchPhase.Moved, deltaPosition = delta } }; }
 
         // One frame: Start where due, one fixed step with its triggers while time runs, Update, then
-        // destroys and scene loads take effect.
+        // destroys and scene loads take effect; a loaded scene's scripts start before it is first seen.
         public static void Step(int frames = 1)
         {
             for (int i = 0; i < frames; i++)
@@ -150,6 +150,7 @@ namespace UnityEngine
                 {
                     pendingScene = null;
                     Load(next);
+                    RunStarts();
                 }
             }
         }

@@ -1,6 +1,10 @@
-// Engine stand-in: time, input, screen, stored values, logging, scenes, animation, sound, camera and UI.
+// Engine stand-in: time, input, screen, stored values (in a file when the example names one), logging,
+// scenes, animation, sound, camera and UI.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -53,6 +57,22 @@ namespace UnityEngine
         public static void SetInt(string key, int value) { values[key] = value; }
         public static void SetString(string key, string value) { values[key] = value; }
         public static void DeleteAll() { values.Clear(); }
+
+        // The device's storage: the example names a file and reads it; the tests name none and keep the values in memory.
+        static string file;
+
+        public static void Load(string path)
+        {
+            file = path;
+            if (!File.Exists(path)) return;
+            foreach (string[] f in File.ReadAllLines(path).Select(line => line.Split('\t', 3)))
+                values[f[1]] = f[0] == "Int32" ? int.Parse(f[2]) : f[0] == "Single" ? float.Parse(f[2], CultureInfo.InvariantCulture) : (object)f[2];
+        }
+
+        public static void Save()
+        {
+            if (file != null) File.WriteAllLines(file, values.Select(v => v.Value.GetType().Name + "\t" + v.Key + "\t" + Convert.ToString(v.Value, CultureInfo.InvariantCulture)));
+        }
     }
 
     public static class Application
