@@ -246,7 +246,7 @@ public class SnakeTests
     }
 
     [Fact]
-    public void SideOnTheOneNearerTheGhostsNextCrossingWins()
+    public void SideOnTheSnakeDiesOnlyWhenItIsNearerTheGhostsNextCrossing()
     {
         MeetSideOn(6.5f);
         Assert.Equal(GhostController.State.Dead, Play.Find<BlinkyController>().GetState());
