@@ -31,6 +31,7 @@ public class AdvertisementManager : MonoBehaviour
 		if (active && bestScore >= minimumBestScore && Advertisement.IsReady() && 
 			(DateTime.Now.Date.CompareTo(lastPlayDate.Date) != 0 || timeSinceLastAdvertisement > advertisementPeriodInSecond))
 		{
+			timeSinceLastAdvertisement = 0f;
 			dataManager.SetTimeSinceLastAdvertisement(0f);
 			dataManager.SetLastPlayDate(DateTime.Now);
 			dataManager.IncrementNumberOfAdsDisplayed();

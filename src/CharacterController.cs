@@ -108,7 +108,7 @@ public class CharacterController : MonoBehaviour
     {
         var distanceToNextPosition = nextPosition.position.x - transform.position.x;
 
-        if(Mathf.Abs(translation) < Mathf.Abs(distanceToNextPosition))
+        if(movementPerFrame < Mathf.Abs(distanceToNextPosition))
         {
             translation = movementPerFrame;
             transform.Translate(translation, 0f, 0f);
@@ -124,7 +124,7 @@ public class CharacterController : MonoBehaviour
     {
         var distanceToNextPosition = nextPosition.position.x - transform.position.x;
 
-        if (Mathf.Abs(translation) < Mathf.Abs(distanceToNextPosition))
+        if (movementPerFrame < Mathf.Abs(distanceToNextPosition))
         {
             translation = movementPerFrame;
             transform.Translate(-translation, 0f, 0f);
@@ -140,7 +140,7 @@ public class CharacterController : MonoBehaviour
     {
         var distanceToNextPosition = nextPosition.position.y - transform.position.y;
 
-        if (Mathf.Abs(translation) < Mathf.Abs(distanceToNextPosition))
+        if (movementPerFrame < Mathf.Abs(distanceToNextPosition))
         {
             translation = movementPerFrame;
             transform.Translate(0f, translation, 0f);
@@ -156,7 +156,7 @@ public class CharacterController : MonoBehaviour
     {
         var distanceToNextPosition = nextPosition.position.y - transform.position.y;
 
-        if (Mathf.Abs(translation) < Mathf.Abs(distanceToNextPosition))
+        if (movementPerFrame < Mathf.Abs(distanceToNextPosition))
         {
             translation = movementPerFrame;
             transform.Translate(0f, -translation, 0f);

@@ -55,6 +55,12 @@ public class GPGManager
     {
         PlayGamesPlatform.Instance.ShowLeaderboardUI(leaderboardKey);
     }
-
+#else
+    // Play Games is only on Android: elsewhere there is no sign-in, score or leaderboard.
+    public void Initialize() { }
+    public void Authenticate(Action action) { }
+    public void PostScore(int score, Action action) { }
+    public void LoadScore(Action<int> action) { }
+    public void ShowLeaderboard() { }
 #endif
 }

@@ -36,21 +36,21 @@ public class InkyController : GhostController
         if (snakeDirection == Direction.Left)
         {
             posX = 2 * (target.position.x - 2) - blinky.position.x - transform.position.x;
-            posY = target.position.y - blinky.position.y - transform.position.y;
+            posY = 2 * target.position.y - blinky.position.y - transform.position.y;
         }
         else if (snakeDirection == Direction.Right)
         {
             posX = 2 * (target.position.x + 2) - blinky.position.x - transform.position.x;
-            posY = target.position.y - blinky.position.y - transform.position.y;
+            posY = 2 * target.position.y - blinky.position.y - transform.position.y;
         }
         else if (snakeDirection == Direction.Up)
         {
-            posX = target.position.x - blinky.position.x - transform.position.x;
+            posX = 2 * target.position.x - blinky.position.x - transform.position.x;
             posY = 2 * (target.position.y + 2) - blinky.position.y - transform.position.y;
         }
         else
         {
-            posX = target.position.x - blinky.position.x - transform.position.x;
+            posX = 2 * target.position.x - blinky.position.x - transform.position.x;
             posY = 2 * (target.position.y - 2) - blinky.position.y - transform.position.y;
         }
 

@@ -120,6 +120,7 @@ public class MainFirstGameMode : MonoBehaviour
 
     public void TriggerDeath()
     {
+        state = State.Gameover;
         Time.timeScale = 0;
         UpdateData();
         Debug.Log("score : " + score + " length : " + (2 + score * 0.25f*0.5f) + " in " + Time.timeSinceLevelLoad + " sec");

@@ -158,8 +158,8 @@ public class SnakeTests
         // the snake at (9.5, -10.5) heading left
         Assert.Equal(Direction.Down, Choice(blinky, 13.5f, -4.5f));
         Assert.Equal(Direction.Left, Choice(pinky, 13.5f, -4.5f));
-        // Inky aims by Blinky's mirror: (2 * 7.5 - Blinky's x, -10.5 - Blinky's y) from where he is
-        blinky.transform.position = new Vector3(1.5f, -1.5f, 0);
+        // Inky aims by Blinky's mirror: (2 * 7.5 - Blinky's x, 2 * -10.5 - Blinky's y) from where he is
+        blinky.transform.position = new Vector3(1.5f, -16.5f, 0);
         Assert.Equal(Direction.Right, Choice(inky, 5.5f, -4.5f));
         blinky.transform.position = new Vector3(13.5f, -1.5f, 0);
         Assert.Equal(Direction.Down, Choice(inky, 5.5f, -4.5f));
@@ -210,6 +210,13 @@ public class SnakeTests
         Assert.Equal("0", Text("Score"));
         Assert.Equal(best.ToString(), Text("Best"));
         Assert.False(Shown("GameOver"));
+
+        // a tap at game over reloads it too
+        Play.Tap();
+        Main.TriggerDeath();
+        Play.Tap();
+        Assert.False(Shown("GameOver"));
+        Assert.Equal(0, Time.timeScale);
     }
 
     [Fact]
@@ -280,6 +287,10 @@ public class SnakeTests
         Assert.Equal(0f, data.GetTimeSinceLastAdvertisement());
         Assert.Equal(DateTime.Now.Date, data.GetLastPlayDate());
         Assert.Equal(1, Shows(true, 16, DateTime.Now, 241));
+        // the ad shown starts the period again
+        int shown = data.GetNumberOfAdsDisplayed();
+        ads.UpdateAdvertisement();
+        Assert.Equal(shown, data.GetNumberOfAdsDisplayed());
         Assert.Equal(0, Shows(true, 16, DateTime.Now, 100));
         Assert.Equal(100f, data.GetTimeSinceLastAdvertisement());
         Assert.Equal(0, Shows(true, 15, DateTime.Now.AddDays(-1), 300));
