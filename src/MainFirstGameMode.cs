@@ -125,7 +125,6 @@ public class MainFirstGameMode : MonoBehaviour
         UpdateData();
         Debug.Log("score : " + score + " length : " + (2 + score * 0.25f*0.5f) + " in " + Time.timeSinceLevelLoad + " sec");
 
-        Time.timeScale = 0;
         if (gameOverCanvas)
         {
             gameOverCanvas.enabled = true;
@@ -144,7 +143,7 @@ public class MainFirstGameMode : MonoBehaviour
             dataManager.SetBestScore(score);
             gameOverNewRecord.enabled = true;
         }
-        AdvertisementManager advertisementManager = FindObjectOfType<AdvertisementManager>(); ;
+        AdvertisementManager advertisementManager = FindObjectOfType<AdvertisementManager>();
         if (advertisementManager != null)
         {
             advertisementManager.UpdateAdvertisement();
