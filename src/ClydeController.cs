@@ -27,8 +27,8 @@ public class ClydeController : GhostController
         var distance = Mathf.Sqrt(Mathf.Pow(xDistance, 2) + Mathf.Pow(yDistance, 2));
         if(distance < 8f)
         {
-            xDistance = 0.5f - transform.position.x;
-            yDistance = -30.5f - transform.position.y;
+            xDistance = scatterTarget.x - transform.position.x;
+            yDistance = scatterTarget.y - transform.position.y;
         }
 
         if (Mathf.Abs(yDistance) >= Mathf.Abs(xDistance))
