@@ -7,7 +7,7 @@ public class CameraResizer : MonoBehaviour
 
     private void Start()
     {
-        var currentAspectRatio = (float)Screen.width / (float)Screen.height;
+        var currentAspectRatio = (float)Screen.width / Screen.height;
 
         if (currentAspectRatio < aspectRatio)
         {
@@ -20,7 +20,7 @@ public class CameraResizer : MonoBehaviour
 
             if (GetComponent<BoxCollider2D>() != null)
             {
-                float width = 2f * GetComponent<Camera>().orthographicSize * ((float)Screen.width / (float)Screen.height);
+                float width = 2f * GetComponent<Camera>().orthographicSize * ((float)Screen.width / Screen.height);
                 float height = 2f * GetComponent<Camera>().orthographicSize;
 
                 GetComponent<BoxCollider2D>().size = new Vector2(width, height);
